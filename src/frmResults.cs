@@ -111,7 +111,7 @@ namespace PluginTester
 			{
 				IEnumerable tResultProperty = ResultProperty as IEnumerable;
 				IEnumerator j = tResultProperty.GetEnumerator();
-				j.Reset();
+				try { j.Reset(); } catch (NotSupportedException) {}
 
 				int index = 0;
 

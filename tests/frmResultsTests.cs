@@ -18,6 +18,7 @@ namespace PluginTester.Tests
 		public int Broken { get { throw new InvalidOperationException(); } }
 		public Inner Child { get { return new Inner(); } }
 		public List<string> Items { get { return new List<string> { "a", null }; } }
+		public IEnumerable<string> Lazy { get { yield return "b"; } }
 	}
 
 	public class frmResultsTests
@@ -51,7 +52,7 @@ namespace PluginTester.Tests
 				Assert.Contains("Name:  n", texts);
 				Assert.Contains("Missing:  Null", texts);
 				Assert.DoesNotContain(texts, t => t.StartsWith("Broken"));
-				Assert.Equal(4, texts.Length);
+				Assert.Equal(5, texts.Length);
 				form.Close();
 			}
 		}
@@ -85,6 +86,9 @@ namespace PluginTester.Tests
 				TreeNode first = Child(items, "[0]  a");
 				Assert.Contains("Length:  1", Texts(first));
 				Assert.Empty(Child(items, "[1]  Null").Nodes);
+				TreeNode lazy = Child(Tree(form).Nodes[0], "Lazy:");
+				lazy.Expand();
+				Assert.Contains("[0]  b", Texts(lazy));
 				form.Close();
 			}
 		}
