@@ -101,7 +101,7 @@ namespace PluginTester
 				{
 					// A property whose getter throws, or one that needs index arguments, gets no
 					// node; the remaining properties are still listed.
-					Console.WriteLine(E.Message.ToString());
+					Console.WriteLine(E.Message);
 				}
 			}
 
