@@ -109,8 +109,8 @@ namespace PluginTester
 			// deeply nested collections are walked in full when the parent node is filled.
 			if (tProp.IsArray || tProp.GetInterface("System.Collections.IEnumerable") !=null)
 			{
-				IEnumerable tResultProperty = ResultProperty as IEnumerable;
-				IEnumerator j = tResultProperty.GetEnumerator();
+				IEnumerable collection = ResultProperty as IEnumerable;
+				IEnumerator j = collection.GetEnumerator();
 				try { j.Reset(); } catch (NotSupportedException) {}
 
 				int index = 0;
