@@ -111,7 +111,6 @@ namespace PluginTester
 			{
 				IEnumerable collection = ResultProperty as IEnumerable;
 				IEnumerator j = collection.GetEnumerator();
-				try { j.Reset(); } catch (NotSupportedException) {}
 
 				int index = 0;
 
